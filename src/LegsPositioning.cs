@@ -1,0 +1,40 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LegsPositioning : MonoBehaviour
+{
+    public Transform playerTransform;
+    public float tipAngle = 20f;
+    private float rotActual;
+
+    public virtual void Reset()
+    {
+        ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.x, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.y, 0);
+    }
+
+    public virtual void Update()
+    {
+        ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.position = new Vector3(((UnityEngine.Component) playerTransform).transform.position.x, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.position.y, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.position.z);
+        rotActual = ((UnityEngine.Component) playerTransform).transform.eulerAngles.z;
+        // Euler z comes back as 0..360. Values above 200 are shifted down, so 350 becomes -10 and
+        // the sign gives the tilt side.
+        if (!(rotActual <= 200))
+        {
+            rotActual -= 360;
+        }
+        // Within tipAngle the legs stay upright. Beyond it they follow the body minus tipAngle, so
+        // a body at 30 degrees with tipAngle 20 puts the legs at 10.
+        if (!(Mathf.Abs(rotActual) <= tipAngle))
+        {
+            ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.x, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.y, ((UnityEngine.Component) playerTransform).transform.eulerAngles.z - tipAngle * Mathf.Sign(rotActual));
+        }
+        else
+        {
+            ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.x, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.y, 0);
+        }
+    }
+
+    public virtual void Main()
+    {
+    }
+}
