@@ -20,7 +20,7 @@ public class CrowdPersonJump : MonoBehaviour
 
     public virtual void Update()
     {
-        if (((GGC)ggc).crowdJumpOn)
+        if (GGC.crowdJumpOn)
         {
             // The jump strength comes from GGC by x position. Both the jump speed and its height
             // scale with it.

@@ -115,7 +115,7 @@ public class Subtitles : MonoBehaviour
         {
             // Once the intros run out, the index rewinds only in world 0, so those intros repeat
             // there.
-            if (((GGC)ggc).currentWorldIndex == 0)
+            if (GGC.currentWorldIndex == 0)
             {
                 currentIndex = 0;
             }
