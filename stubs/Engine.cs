@@ -396,7 +396,7 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && (f.IsPublic || t.Assembly == typeof(Engine).Assembly)) f.SetValue(to, Map(f.GetValue(from), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || t.Assembly == typeof(Engine).Assembly)) f.SetValue(to, Map(f.GetValue(from), map));
             if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
         }
 

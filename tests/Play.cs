@@ -1,0 +1,24 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The host of example/, started afresh, and the script steps that bring it into the game.</summary>
+static class Play
+{
+    public const string ToGame = "key\nclick btnStart\nwait 1.5\nclick IntroClickCollider\nwait 3";
+
+    public static Host Menu() => new Host();
+
+    public static Host Game()
+    {
+        Host host = new Host();
+        host.Run(ToGame);
+        return host;
+    }
+
+    public static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+
+    public static bool Said(this Host host, string line) => host.Output.Any(l => l.EndsWith("] " + line));
+}
