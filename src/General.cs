@@ -60,8 +60,9 @@ public class General : MonoBehaviour
     {
         talking = true;
         float timer = 0;
-        int rnd = 0;
-        // Starts outside the random range so the first draw always passes the repeat check.
+        int rnd = 20;
+        // Both start outside the random range, so the first step draws, and its draw always
+        // passes the repeat check.
         int rndPrev = 20;
         int maxrtr = 500;
         int rtr = 0;

@@ -21,4 +21,11 @@ static class Play
     public static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     public static bool Said(this Host host, string line) => host.Output.Any(l => l.EndsWith("] " + line));
+
+    /// <summary>The game time of the first output line that ends so.</summary>
+    public static float When(this Host host, string line)
+    {
+        string found = host.Output.First(l => l.EndsWith("] " + line));
+        return float.Parse(found.Substring(1, found.IndexOf(']') - 1), System.Globalization.CultureInfo.InvariantCulture);
+    }
 }
