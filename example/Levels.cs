@@ -218,8 +218,8 @@ public static class Levels
         ggc.artSchoolClothes = Clothes("art school");
         ggc.speechClothes = Clothes("speech");
         ggc.fuehrerClothes = Clothes("uniform");
-        Transform left = Obj("ClothAnchorBottomLeft", torso.transform, -0.3f, -0.8f).transform;
-        Transform right = Obj("ClothAnchorBottomRight", torso.transform, 0.3f, -0.8f).transform;
+        Transform left = Obj("ClothAnchorBottomLeft", torso.transform).transform;
+        Transform right = Obj("ClothAnchorBottomRight", torso.transform).transform;
         controls.clothAnchorBottomLeft = left;
         controls.clothAnchorBottomRight = right;
         ggc.clothAnchors = new[] { left.gameObject, right.gameObject };
@@ -227,6 +227,7 @@ public static class Levels
         GameObject shoulder = controls.structureControllable = Obj("ArmControllable", torso.transform, 0, 0.6f, 0, false);
         shoulder.transform.localRotation = Quaternion.LookRotation(Vector3.right, new Vector3(0, 0, -1));
         controls.pointer = controls.handPointer = Obj("Pointer", torso.transform, 0, 0.6f).transform;
+        controls.pointer.localRotation = Quaternion.LookRotation(Vector3.right, Vector3.up);
         GameObject upper = controls.upperArm = controls.rightArmUpper = Obj("UpperArm", shoulder.transform);
         GameObject fore = controls.rightArmForearm = Obj("Forearm", upper.transform, 0, Reach / 2);
         GameObject hand = controls.rightHand = Obj("Hand", fore.transform, 0, Reach / 2);
@@ -282,7 +283,7 @@ public static class Levels
         subtitles.wasZum = Speeches("was zum", 2);
 
         // World 0: the walk to the easel, and the paintings, whose strokes lie on the arm's reach
-        // from where the player stands when the reacher is met.
+        // from where the player stands after three steps (1.6 each), when the reacher is met.
         PaintingReacher reacher = With<PaintingReacher>(Box("PaintingReacher", worlds[0].transform, 5f, -1f, PlayerZ, 1f));
         reacher.collider.isTrigger = true;
         reacher.globalFunctions = global;
@@ -332,7 +333,7 @@ public static class Levels
     {
         GameObject p = Obj(name);
         Transform strokes = Obj("colliders", p.transform).transform;
-        float x0 = 4.5f - 10f;
+        float x0 = 4.8f - 10f;
         int n = 1;
         foreach (float degrees in new[] { 30f, 10f, -10f, -30f })
         {

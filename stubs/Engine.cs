@@ -32,9 +32,10 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        /// <summary>Runs the routine to its first yield at once, as the engine does.</summary>
+        /// <summary>Runs the routine to its first yield at once, as the engine does; an inactive object starts none.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
+            if (!gameObject.activeInHierarchy) return null;
             Coroutine c = new Coroutine { owner = this, routine = routine };
             Engine.coroutines.Add(c);
             Engine.Advance(c);
@@ -283,7 +284,7 @@ namespace UnityEngine
         internal static void Advance(Coroutine c)
         {
             if (c.done) return;
-            if (c.owner.destroyed) { End(c, false); return; }
+            if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { End(c, false); return; }
             if (!c.routine.MoveNext()) { End(c, true); return; }
             if (c.done) return;
             c.wait = c.routine.Current;

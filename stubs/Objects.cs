@@ -232,6 +232,7 @@ namespace UnityEngine
         public AudioClip(string name, float length) { this.name = name; this.length = length; }
     }
 
+    /// <summary>One on an inactive object plays nothing.</summary>
     public class AudioSource : Behaviour
     {
         /// <summary>Told of every clip that starts, so the host can say what a player hears.</summary>
@@ -240,8 +241,9 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public bool loop, bypassEffects, bypassReverbZones, isPlaying;
 
-        public void Play() { isPlaying = clip != null; if (isPlaying) played?.Invoke(this, clip); }
-        public void PlayOneShot(AudioClip oneShot) => played?.Invoke(this, oneShot);
+        bool Live => enabled && gameObject.activeInHierarchy;
+        public void Play() { isPlaying = clip != null && Live; if (isPlaying) played?.Invoke(this, clip); }
+        public void PlayOneShot(AudioClip oneShot) { if (Live) played?.Invoke(this, oneShot); }
         public void Stop() => isPlaying = false;
     }
 
