@@ -433,7 +433,7 @@ using System.Collections;
             // Over 0.3 seconds the crowd score text moves in y toward totalScoreText's height,
             // then it is destroyed and its amount added to the total.
             float shit = totalScoreText.transform.localPosition.y +
-                               (textOrigin.y - crowdPleasureScore.transform.localPosition.y)
+                               (textOrigin.y - totalScoreText.transform.localPosition.y)
                                * (1 - (timer / 0.3f));
             Vector3 b = crowdPleasureScore.transform.localPosition;
             b.y = shit;

@@ -8,6 +8,9 @@ using Xunit;
 static class Play
 {
     public const string ToGame = "key\nclick btnStart\nwait 1.5\nclick IntroClickCollider\nwait 3";
+    public const string Paint = "button Start/Stop Pointing\nmouse paintStart\nmouse stroke1\nmouse stroke2\nmouse stroke3\nmouse stroke4";
+    /// <summary>From the game's start: both paintings, then world 1's intro clicked away.</summary>
+    public const string ToWorld1 = ArtSchoolTests.ToPainting + "\n" + Paint + "\nwait 6\n" + Paint + "\nwait 8\nclick IntroClickCollider";
 
     public static Host Menu() => new Host();
 
