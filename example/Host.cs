@@ -77,7 +77,7 @@ public class Host
         }
         GGC game = Game;
         Screen("black", game.blackScreen, "black", "fading to black", "fading in", "clear");
-        if (game.whiteScreen) Screen("white", game.whiteScreen, "white flash", null, null, "clear of white");
+        if (game.whiteScreen) Screen("white", game.whiteScreen, "white flash", "white flash", "white flash", "clear of white");
     }
 
     void Screen(string key, GameObject screen, string full, string rising, string falling, string clear)
@@ -87,7 +87,7 @@ public class Host
         if (now == before) return;
         screens[key] = now;
         string what = now >= 1f ? full : now <= 0f ? clear : now > before ? rising : falling;
-        if (what != null && what != said.GetValueOrDefault(key)) Say("screen " + (said[key] = what));
+        if (what != said.GetValueOrDefault(key)) Say("screen " + (said[key] = what));
     }
 
     /// <summary>Plays a script, one step a line; a line it cannot read is told with its number.</summary>

@@ -11,6 +11,8 @@ static class Play
     public const string Paint = "button Start/Stop Pointing\nmouse paintStart\nmouse stroke1\nmouse stroke2\nmouse stroke3\nmouse stroke4";
     /// <summary>From the game's start: both paintings, then world 1's intro clicked away.</summary>
     public const string ToWorld1 = ArtSchoolTests.ToPainting + "\n" + Paint + "\nwait 6\n" + Paint + "\nwait 8\nclick IntroClickCollider";
+    /// <summary>Then the round, without a lean, and world 2's intro clicked away: map 0 is loaded.</summary>
+    public const string ToWorld2 = ToWorld1 + "\nwait 65\nclick IntroClickCollider\nwait 2.5";
 
     public static Host Menu() => new Host();
 
