@@ -27,10 +27,10 @@ static class Play
 
     public static bool Said(this Host host, string line) => host.Output.Any(l => l.EndsWith("] " + line));
 
-    /// <summary>The game time of the first output line that ends so.</summary>
-    public static float When(this Host host, string line)
+    /// <summary>The game time of the first output line, from line number from on, that ends so.</summary>
+    public static float When(this Host host, string line, int from = 0)
     {
-        string found = host.Output.First(l => l.EndsWith("] " + line));
+        string found = host.Output[host.Output.FindIndex(from, l => l.EndsWith("] " + line))];
         return float.Parse(found.Substring(1, found.IndexOf(']') - 1), System.Globalization.CultureInfo.InvariantCulture);
     }
 }
