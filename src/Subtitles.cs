@@ -258,7 +258,7 @@ public class Subtitles : MonoBehaviour
         SetTime(5f);
         // Puts the timer just below 5 so the first epilogue line comes in about a hundredth of a
         // second.
-        timer = 3.99f;
+        timer = 4.99f;
     }
 
     public virtual void SetTime(float setTo)

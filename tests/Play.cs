@@ -13,6 +13,8 @@ static class Play
     public const string ToWorld1 = ArtSchoolTests.ToPainting + "\n" + Paint + "\nwait 6\n" + Paint + "\nwait 8\nclick IntroClickCollider";
     /// <summary>Then the round, without a lean, and world 2's intro clicked away: map 0 is loaded.</summary>
     public const string ToWorld2 = ToWorld1 + "\nwait 65\nclick IntroClickCollider\nwait 2.5";
+    /// <summary>Then both maps, until world 3's intro shows.</summary>
+    public const string Maps = "button Start/Stop Pointing\nmouse mapStart\nmouse finish\nwait 6\nbutton Start/Stop Pointing\nmouse mapStart\nmouse finish\nwait 5";
 
     public static Host Menu() => new Host();
 
