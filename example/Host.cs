@@ -76,11 +76,11 @@ public class Host
             Say(now == null ? "hidden: " + text.gameObject.name : "text " + text.gameObject.name + ": " + now);
         }
         GGC game = Game;
-        Screen("black", game.blackScreen, "black", "fading to black", "fading in", "clear");
-        if (game.whiteScreen) Screen("white", game.whiteScreen, "white flash", "white flash", "white flash", "clear of white");
+        Fade("black", game.blackScreen, "black", "fading to black", "fading in", "clear");
+        if (game.whiteScreen) Fade("white", game.whiteScreen, "white flash", "white flash", "white flash", "clear of white");
     }
 
-    void Screen(string key, GameObject screen, string full, string rising, string falling, string clear)
+    void Fade(string key, GameObject screen, string full, string rising, string falling, string clear)
     {
         float now = screen.renderer.material.GetFloat("_Timer");
         screens.TryGetValue(key, out float before);

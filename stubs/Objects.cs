@@ -244,7 +244,7 @@ namespace UnityEngine
         bool Live => enabled && gameObject.activeInHierarchy;
         public void Play() { isPlaying = clip != null && Live; if (isPlaying) played?.Invoke(this, clip); }
         public void PlayOneShot(AudioClip oneShot) { if (Live) played?.Invoke(this, oneShot); }
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
     }
 
     public static class AudioListener

@@ -40,7 +40,7 @@ namespace Boo.Lang.Runtime
             f.SetValue(f.IsStatic ? null : target, Coerce(value, f.FieldType));
         }
 
-        /// <summary>String +, and the numeric operators as floats (whole numbers stay whole).</summary>
+        /// <summary>String +, numeric * (whole numbers stay whole) and >=.</summary>
         public static object InvokeBinaryOperator(string op, object a, object b)
         {
             if (op == "op_Addition" && (a is string || b is string)) return string.Concat(a, b);
@@ -49,7 +49,6 @@ namespace Boo.Lang.Runtime
             switch (op)
             {
                 case "op_Multiply": return whole ? (object)(int)(x * y) : (float)(x * y);
-                case "op_Addition": return whole ? (object)(int)(x + y) : (float)(x + y);
                 case "op_GreaterThanOrEqual": return x >= y;
                 default: throw new NotSupportedException(op);
             }
@@ -114,13 +113,12 @@ namespace UnityScript.Lang
     }
 
     /// <summary>UnityScript's growable array.</summary>
-    public class Array : IEnumerable
+    public class Array
     {
         readonly List<object> items = new List<object>();
         public int length => items.Count;
         public object this[int index] { get => items[index]; set => items[index] = value; }
         public void Push(object value) => items.Add(value);
         public void Clear() => items.Clear();
-        public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }
