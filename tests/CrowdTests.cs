@@ -59,10 +59,9 @@ public class CrowdTests
     [Fact]
     public void JumpAmountAndPleasureHoldAtTheirBounds()
     {
-        Host host = Play.Game();
+        Host host = Play.AtWorld(1);
         GGC game = host.Game;
-        game.StartCoroutine(game.SetWorld(1));
-        host.Run("wait 7.5\nclick IntroClickCollider\nwait 24\nwait 7.5");
+        host.Run("wait 24\nwait 7.5");
         Assert.Equal(1f, game.GetCrowdPos(), 2);
         Assert.Equal(1f, game.GetJumpAmount(8.593644f), 2);
         Assert.Equal(0f, game.GetJumpAmount(4.5f));

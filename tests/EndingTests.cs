@@ -16,8 +16,8 @@ public class EndingTests
         Assert.Null(GameObject.Find("Maps"));
         Assert.True(GGC.blockControls);
         Assert.Equal(-2.010033f, host.Game.camStruct.localPosition.x);
-        string line = host.Output.Find(l => l.Contains("text Subtitles: epilogue intro"));
-        Assert.Equal(host.When("hidden: IntroTitle", host.Output.FindIndex(l => l.EndsWith("world 3"))) + 0.34f, host.When(line.Substring(line.IndexOf(']') + 2)), 2);
+        Assert.Equal(host.When("hidden: IntroTitle", host.Output.FindIndex(l => l.EndsWith("world 3"))) + 0.34f,
+            Play.At(host.Output.Find(l => l.Contains("text Subtitles: epilogue intro"))), 2);
         Transform balloon = GameObject.Find("Balloon").transform;
         float y = balloon.localPosition.y;
         host.Run("wait 0.5");
@@ -42,23 +42,15 @@ public class EndingTests
     [Fact]
     public void ExplosionsComeAboutEveryTwoSecondsOnceTheScreenIsClearAndTheEpilogueEveryTen()
     {
-        Host host = Play.Game();
-        GGC game = host.Game;
-        game.StartCoroutine(game.SetWorld(3));
-        host.Run("wait 4.5\nclick IntroClickCollider");
-        List<float> explosions = new List<float>();
-        for (int i = 0; i < 1200; i++)
-        {
-            int said = host.Output.Count;
-            host.Frame();
-            if (host.Output.FindIndex(said, l => l.EndsWith("sound: explosion")) >= 0) explosions.Add(Time.time);
-        }
+        Host host = Play.AtWorld(3);
+        host.Run("wait 24");
         int from = host.Output.FindIndex(l => l.EndsWith("world 3"));
+        List<float> explosions = host.Times("sound: explosion", from);
         Assert.Equal(host.When("screen clear", from) + 2.04f, explosions[0], 2);
         for (int i = 1; i < explosions.Count; i++) Assert.InRange(explosions[i] - explosions[i - 1], 1.6f, 2.52f);
         Assert.True(explosions.Count >= 7);
         List<string> lines = host.Output.FindAll(l => l.Contains("text Subtitles: epilogue intro") && l.EndsWith("phrase 1"));
-        Assert.Equal(host.When("hidden: IntroTitle", from) + 0.34f, host.When(lines[0].Substring(lines[0].IndexOf(']') + 2)), 2);
-        Assert.Equal(host.When("hidden: IntroTitle", from) + 10.36f, host.When(lines[1].Substring(lines[1].IndexOf(']') + 2), from + 1), 1);
+        Assert.Equal(host.When("hidden: IntroTitle", from) + 0.34f, Play.At(lines[0]), 2);
+        Assert.Equal(host.When("hidden: IntroTitle", from) + 10.36f, Play.At(lines[1]), 1);
     }
 }

@@ -61,25 +61,22 @@ public class MapTests
     [Fact]
     public void TheTimeBonusShrinksWithTheDrawingAndTheLastMapSwaysInPhases()
     {
-        Host host = Play.Game();
+        Host host = Play.AtWorld(2);
         GGC game = host.Game;
-        game.StartCoroutine(game.SetWorld(2));
-        host.Run("wait 4.5\nclick IntroClickCollider\nwait 2.5\n" + Start + "\nwait 10\nmouse finish\nwait 1");
+        host.Run("wait 2.5\n" + Start + "\nwait 10\nmouse finish\nwait 1");
         // About 10 s drawn of the map's 20: (1 - 10.04 / 20) x 500, rounded down.
         Assert.True(host.Said("text ScoreTextPos(Clone): time bonus (language 1) 248"));
         // The last map sways: after a step, a pause, then a sway that shakes the screen, and again.
         host.Run("wait 5\naxis Horizontal 1\nwait 0.1\naxis Horizontal 0");
         float stepEnd = Time.time + 0.26f;
-        List<float> explosions = new List<float>();
-        Transform shake = game.camStructUber;
+        int from = host.Output.Count;
         bool shaken = false;
         for (int i = 0; i < 1000; i++)
         {
-            int said = host.Output.Count;
             host.Frame();
-            if (host.Output.FindIndex(said, l => l.EndsWith("sound: explosion")) >= 0) explosions.Add(Time.time);
-            shaken |= shake.localPosition.y != 0f;
+            shaken |= game.camStructUber.localPosition.y != 0f;
         }
+        List<float> explosions = host.Times("sound: explosion", from);
         Assert.True(shaken);
         Assert.InRange(explosions[0] - stepEnd, 2.5f, 3.55f);
         for (int i = 1; i < explosions.Count; i++) Assert.InRange(explosions[i] - explosions[i - 1], 3.2f, 4.8f);

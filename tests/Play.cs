@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -25,14 +26,25 @@ static class Play
         return host;
     }
 
+    /// <summary>The game's start, then world n set at once by the game's own SetWorld, its intro clicked away.</summary>
+    public static Host AtWorld(int n)
+    {
+        Host host = Game();
+        host.Game.StartCoroutine(host.Game.SetWorld(n));
+        host.Run((n == 1 ? "wait 7.5" : "wait 4.5") + "\nclick IntroClickCollider");
+        return host;
+    }
+
     public static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     public static bool Said(this Host host, string line) => host.Output.Any(l => l.EndsWith("] " + line));
 
-    /// <summary>The game time of the first output line, from line number from on, that ends so.</summary>
-    public static float When(this Host host, string line, int from = 0)
-    {
-        string found = host.Output[host.Output.FindIndex(from, l => l.EndsWith("] " + line))];
-        return float.Parse(found.Substring(1, found.IndexOf(']') - 1), System.Globalization.CultureInfo.InvariantCulture);
-    }
+    /// <summary>The game time of an output line.</summary>
+    public static float At(string outputLine) => float.Parse(outputLine.Substring(1, outputLine.IndexOf(']') - 1), System.Globalization.CultureInfo.InvariantCulture);
+
+    /// <summary>The game times of the output lines, from line number from on, that end so.</summary>
+    public static List<float> Times(this Host host, string line, int from = 0) =>
+        host.Output.Skip(from).Where(l => l.EndsWith("] " + line)).Select(At).ToList();
+
+    public static float When(this Host host, string line, int from = 0) => host.Times(line, from)[0];
 }

@@ -7,10 +7,10 @@ public class StartTests
     public void TheMenuScrollsAKeyOpensItAndStartLoadsTheGame()
     {
         Host host = Play.Menu();
-        host.Run("wait 1");
+        host.Run("wait 1\nfly away\nkey");
+        Assert.True(host.Said("line 2: cannot read \"fly away\""));
         Assert.True(GameObject.Find("Layer2").transform.localPosition.x < -1f);
         Assert.True(host.Said("screen black"));
-        host.Run("key");
         Assert.True(host.Said("hidden: MouseRecommended"));
         Assert.True(host.Said("screen clear"));
         Assert.True(host.Said("text Credits: a game by its makers"));

@@ -64,7 +64,7 @@ public class ToppleTests
         Assert.False(GGC.crowdJumpOn);
         host.Run("wait 3.2");
         Assert.True(GGC.crowdJumpOn);
-        Assert.Equal(fell + 0.16f + 3.02f, host.Output.Where(l => l.EndsWith("Crowd pleaser +0")).Select(l => float.Parse(l.Substring(1, l.IndexOf(']') - 1), System.Globalization.CultureInfo.InvariantCulture)).Last(), 1);
+        Assert.Equal(fell + 0.16f + 3.02f, host.Times("text ScoreTextPos(Clone): Crowd pleaser +0").Last(), 1);
     }
 
     [Fact]
@@ -79,10 +79,9 @@ public class ToppleTests
         Assert.Equal(1f, GameObject.Find("FallArtSchool(Clone)").transform.localScale.x);
         Assert.Equal(315f, GameObject.Find("Brush(Clone)").transform.eulerAngles.z, 1);
 
-        host = Play.Game();
+        host = Play.AtWorld(1);
         GGC game = host.Game;
-        game.StartCoroutine(game.SetWorld(1));
-        host.Run("wait 7.5\nclick IntroClickCollider\nwait 24");
+        host.Run("wait 24");
         game.StartCoroutine(game.ResetCrowd());
         host.Run("wait 1");
         game.StartCoroutine(game.ResetCrowd());
