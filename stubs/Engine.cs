@@ -319,15 +319,7 @@ namespace UnityEngine
             if (!methods.TryGetValue((t, name), out MethodInfo method))
                 methods[(t, name)] = method = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
-            if (method == null) return;
-            try
-            {
-                if (method.Invoke(m, args) is IEnumerator routine) m.StartCoroutine(routine);
-            }
-            catch (TargetInvocationException e)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            if (method != null && method.Invoke(m, BindingFlags.DoNotWrapExceptions, null, args, null) is IEnumerator routine) m.StartCoroutine(routine);
         }
 
         /// <summary>OnTriggerEnter on the first frame that a trigger's box overlaps another collider's, OnTriggerStay after.</summary>

@@ -87,16 +87,7 @@ namespace UnityScript.Lang
         {
             Type type = target as Type ?? target.GetType();
             BindingFlags flags = BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Static | (target is Type ? 0 : BindingFlags.Instance);
-            object result;
-            try
-            {
-                result = type.InvokeMember(name, flags, null, target is Type ? null : target, args, CultureInfo.InvariantCulture);
-            }
-            catch (TargetInvocationException e)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
-            }
+            object result = type.InvokeMember(name, flags | BindingFlags.DoNotWrapExceptions, null, target is Type ? null : target, args, CultureInfo.InvariantCulture);
             if (result is IEnumerator routine && scriptBaseType.IsInstanceOfType(target)) return ((MonoBehaviour)target).StartCoroutine(routine);
             return result;
         }
