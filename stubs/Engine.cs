@@ -325,14 +325,14 @@ namespace UnityEngine
         /// <summary>OnTriggerEnter on the first frame that a trigger's box overlaps another collider's, OnTriggerStay after.</summary>
         static void Triggers()
         {
-            List<Collider> live = All<Collider>().Where(c => c.Live).ToList();
+            Dictionary<Collider, (Vector3, Vector3)> live = All<Collider>().Where(c => c.Live).ToDictionary(c => c, c => c.Bounds());
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            foreach (Collider t in live.Where(c => c.isTrigger))
-                foreach (Collider o in live)
+            foreach (Collider t in live.Keys.Where(c => c.isTrigger))
+                foreach (Collider o in live.Keys)
                 {
                     if (o.gameObject == t.gameObject) continue;
-                    var (a0, a1) = t.Bounds();
-                    var (b0, b1) = o.Bounds();
+                    var (a0, a1) = live[t];
+                    var (b0, b1) = live[o];
                     if (a0.x > b1.x || b0.x > a1.x || a0.y > b1.y || b0.y > a1.y || a0.z > b1.z || b0.z > a1.z) continue;
                     now.Add((t, o));
                     string message = touching.Contains((t, o)) ? "OnTriggerStay" : "OnTriggerEnter";
