@@ -177,10 +177,13 @@ public class Subtitles : MonoBehaviour
         audioSource.Stop();
         ((UnityEngine.Component) subtitlesText).gameObject.SetActive(false);
         // Shows the subtitle only after a 0.3 second pause, and only if nothing stopped the speech
-        // during setup.
+        // during setup or during the pause.
         if (((!stopTalkingPlease) && (speechState == this.speechState)))
         {
             yield return (object)new WaitForSeconds((float)0.3f);
+        }
+        if (((!stopTalkingPlease) && (speechState == this.speechState)))
+        {
             sayingSpeech = true;
             ((UnityEngine.Component) subtitlesText).gameObject.SetActive(true);
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -79,5 +80,17 @@ public class SpeechTests
         Assert.StartsWith("meinFuehrer sheet", Shown(head));
         host.Run("wait 3");
         Assert.Single(host.Output, l => l.EndsWith("text Subtitles: art teacher intro 1, phrase 2"));
+    }
+
+    [Fact]
+    public void ASpeechStoppedInItsFirstPauseShowsNoSubtitleAfterTheStop()
+    {
+        // The second epilogue line starts about 12.06 s after the intro is clicked away and shows
+        // 0.3 s later; the balloon pops in between, the first line's last phrase still in the box.
+        Host host = Play.AtWorld(3);
+        host.Run("wait 12.1\nclick Balloon\nwait 1");
+        int pop = host.Output.FindIndex(l => l.EndsWith("sound: balloon pop"));
+        Assert.True(pop > 0);
+        Assert.DoesNotContain(host.Output.Skip(pop), l => l.Contains("text Subtitles"));
     }
 }
