@@ -380,8 +380,8 @@ using System.Collections;
 
     public IEnumerator ResetCrowd()
     {
-        // This guard keeps a second ResetCrowd from running while one is still waiting. The flag
-        // is cleared after the block in either case.
+        // This guard keeps a second ResetCrowd from running while one is still waiting. Only the
+        // call that set the flag clears it, once its reset is done.
         if(!resettingCrowd)
         {
             resettingCrowd = true;   
@@ -410,9 +410,8 @@ using System.Collections;
 
             CreateWorld1ScoreText();
             crowdAudioSource.pitch = crowdBasePitch;
+            resettingCrowd = false;
         }
-
-        resettingCrowd = false;
     }
 
     public IEnumerator FinishWorld1()

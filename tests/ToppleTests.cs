@@ -68,7 +68,7 @@ public class ToppleTests
     }
 
     [Fact]
-    public void AFallGoesToTheSideOfTheLeanAndASecondCrowdResetWaitsForTheFirst()
+    public void AFallGoesToTheSideOfTheLean()
     {
         Host host = Play.Game();
         host.Run("tilt 90\nwait 0.4");
@@ -78,14 +78,14 @@ public class ToppleTests
         host.Run("wait 3\ntilt 270\nwait 0.02");
         Assert.Equal(1f, GameObject.Find("FallArtSchool(Clone)").transform.localScale.x);
         Assert.Equal(315f, GameObject.Find("Brush(Clone)").transform.eulerAngles.z, 1);
+    }
 
-        host = Play.AtWorld(1);
-        GGC game = host.Game;
-        host.Run("wait 24");
-        game.StartCoroutine(game.ResetCrowd());
-        host.Run("wait 1");
-        game.StartCoroutine(game.ResetCrowd());
-        host.Run("wait 4");
-        Assert.Equal(2, host.Output.Count(l => l.EndsWith("Crowd pleaser +0")));
+    [Fact]
+    public void ThreeFallsInWorld1sCountdownStartTheRoundOnce()
+    {
+        Host host = Play.AtWorld(1);
+        host.Run("wait 5\ntilt 90\nwait 1\ntilt 90\nwait 1\ntilt 90\nwait 25");
+        Assert.Single(host.Output, l => l.EndsWith("Crowd pleaser +0"));
+        Assert.Single(host.Output, l => l.EndsWith("text Timer: 30"));
     }
 }
