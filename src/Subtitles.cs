@@ -203,8 +203,12 @@ public class Subtitles : MonoBehaviour
         }
         if ((!stopTalkingPlease) && (speechState == this.speechState))
         {
-            // Keeps the last line visible for afterSpeechTextTime before hiding it.
+            // Keeps the last line visible for afterSpeechTextTime before hiding it, unless a stop
+            // during that pause handed the box to another speech.
             yield return (object)new WaitForSeconds((float)afterSpeechTextTime);
+        }
+        if ((!stopTalkingPlease) && (speechState == this.speechState))
+        {
             ((UnityEngine.Component) subtitlesText).gameObject.SetActive(false);
             sayingSpeech = false;
         }

@@ -93,4 +93,14 @@ public class SpeechTests
         Assert.True(pop > 0);
         Assert.DoesNotContain(host.Output.Skip(pop), l => l.Contains("text Subtitles"));
     }
+
+    [Fact]
+    public void ASpeechStoppedInItsLastPauseLeavesTheNextSpeechShown()
+    {
+        // The first success line's last phrase ends about 2.7 s after the first painting is done,
+        // and the line hides 1 s later; the second painting is done in between.
+        Host host = Play.Game();
+        host.Run(ArtSchoolTests.ToPainting + "\n" + ArtSchoolTests.FirstStrokes + "\nmouse stroke4\nwait 2.8\n" + ArtSchoolTests.FirstStrokes + "\nmouse stroke4\nwait 2");
+        Assert.True(host.Said("text Subtitles: art teacher success 2, phrase 2"));
+    }
 }
