@@ -254,21 +254,15 @@ public class ControlsB : MonoBehaviour
 						// The x scale of the legs mirrors them to face the direction of the step.
 						if (!(Input.GetAxis("Horizontal") >= 0.0f))
 						{
-							int x = -1;
-							Vector3 y = this.legs.transform.localScale;
-							float num;
-							y.x = num = x;
-							Vector3 localScale;
-							this.legs.transform.localScale = localScale = y;
+							Vector3 localScale = this.legs.transform.localScale;
+							localScale.x = -1;
+							this.legs.transform.localScale = localScale;
 						}
 						else
 						{
-							int z = 1;
-							Vector3 vector = this.legs.transform.localScale;
-							float num2;
-							vector.x = num2 = z;
-							Vector3 localScale2;
-							this.legs.transform.localScale = localScale2 = vector;
+							Vector3 localScale = this.legs.transform.localScale;
+							localScale.x = 1;
+							this.legs.transform.localScale = localScale;
 						}
 						StartCoroutine_Auto(this.MoveClothAnchor(Input.GetAxis("Horizontal") < 0.0f));
 					}
@@ -289,21 +283,15 @@ public class ControlsB : MonoBehaviour
 					{
 						if (!(this.rotActual >= 0.0f))
 						{
-							int by2 = -1;
-							Vector3 vector3 = this.legs.transform.localScale;
-							float num4;
-							vector3.x = num4 = by2;
-							Vector3 localScale4;
-							this.legs.transform.localScale = localScale4 = vector3;
+							Vector3 localScale = this.legs.transform.localScale;
+							localScale.x = -1;
+							this.legs.transform.localScale = localScale;
 						}
 						else
 						{
-							int by3 = 1;
-							Vector3 vector4 = this.legs.transform.localScale;
-							float num5;
-							vector4.x = num5 = by3;
-							Vector3 localScale5;
-							this.legs.transform.localScale = localScale5 = vector4;
+							Vector3 localScale = this.legs.transform.localScale;
+							localScale.x = 1;
+							this.legs.transform.localScale = localScale;
 						}
 					}
 					if (Mathf.Abs(this.rotActual) > this.legsAnimChangeAngle)
@@ -439,25 +427,18 @@ public class ControlsB : MonoBehaviour
 					// The camera eases toward the player's x and is clamped to 0..cameraConstraint
 					// for the current world. cameraConstraint needs an entry for every world index
 					// used here.
-					float num = Mathf.Clamp(Mathf.Lerp(Camera.main.transform.localPosition.x, Camera.main.transform.parent.InverseTransformPoint(this.player.transform.position).x, Time.deltaTime * this.cameraFollowSpeed), 0f, this.cameraConstraint[RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(this.ggc, "currentWorldIndex"))]);
-					Vector3 localPosition;
-					Vector3 vector5 = (localPosition = Camera.main.transform.localPosition);
-					float num2;
-					vector5.x = num2 = num;
-					Vector3 vector6;
-					Camera.main.transform.localPosition = (vector6 = vector5);
+					float cameraX = Mathf.Clamp(Mathf.Lerp(Camera.main.transform.localPosition.x, Camera.main.transform.parent.InverseTransformPoint(this.player.transform.position).x, Time.deltaTime * this.cameraFollowSpeed), 0f, this.cameraConstraint[RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(this.ggc, "currentWorldIndex"))]);
+					Vector3 localPosition = Camera.main.transform.localPosition;
+					localPosition.x = cameraX;
+					Camera.main.transform.localPosition = localPosition;
 				}
 			}
 			else
 			{
 				// World 3 pins the camera at x = 0, and world 1 leaves it where it is.
-				int num3 = 0;
-				Vector3 localPosition2;
-				Vector3 vector7 = (localPosition2 = Camera.main.transform.localPosition);
-				float num4;
-				vector7.x = num4 = num3;
-				Vector3 vector6;
-				Camera.main.transform.localPosition = (vector6 = vector7);
+				Vector3 localPosition = Camera.main.transform.localPosition;
+				localPosition.x = 0f;
+				Camera.main.transform.localPosition = localPosition;
 			}
 			// The player topples only when z is between fallAngle and 360 - fallAngle, which is
 			// 80..280 with the default. Smaller leans either way are tolerated.
@@ -483,18 +464,12 @@ public class ControlsB : MonoBehaviour
 				this.oldTrail = this.trail;
 				if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(this.ggc, "currentWorldIndex"), 0))
 				{
-					Vector3 position = this.oldTrail.transform.position;
-					Quaternion identity = Quaternion.identity;
-					UnityEngine.Object o = UnityEngine.Object.Instantiate(this.trailPrefabPaint, position, identity);
-					this.trail = (o as GameObject);
+					this.trail = (GameObject)UnityEngine.Object.Instantiate(this.trailPrefabPaint, this.oldTrail.transform.position, Quaternion.identity);
 					UnityRuntimeServices.Invoke(this.ggc, "StartedPainting", new object[0], typeof(MonoBehaviour));
 				}
 				else
 				{
-					Vector3 position2 = this.oldTrail.transform.position;
-					Quaternion identity2 = Quaternion.identity;
-					UnityEngine.Object o2 = UnityEngine.Object.Instantiate(this.trailPrefab, position2, identity2);
-					this.trail = (o2 as GameObject);
+					this.trail = (GameObject)UnityEngine.Object.Instantiate(this.trailPrefab, this.oldTrail.transform.position, Quaternion.identity);
 				}
 				// The new trail takes the old one's parent so it keeps following the hand. The old
 				// one is destroyed only after that, so its transform is still valid here.
@@ -551,21 +526,8 @@ public class ControlsB : MonoBehaviour
 						// is placed in 0..1 screen space. The collider is then destroyed so it
 						// scores only once.
 						ControlsB.currentSideObjectives++;
-						Vector3 position3 = this.hit.collider.gameObject.transform.position;
-						Vector3 vector8 = Camera.main.WorldToViewportPoint(position3);
-						Quaternion identity3 = Quaternion.identity;
-						UnityEngine.Object unityObject = UnityEngine.Object.Instantiate(this.bonusText, vector8, identity3);
-						this.bonusTextGO = (unityObject as GameObject);
-						GUIText guiText = this.bonusTextGO.guiText;
-						object obj = RuntimeServices.InvokeBinaryOperator("op_Addition", "+", UnityRuntimeServices.GetProperty(RuntimeServices.GetSlice(this.ggc, "bonusTypes", new object[] { 2 }), "points"));
-						string text;
-						text = (obj as string);
-						if (text == null)
-						{
-							string text2 = (string)RuntimeServices.Coerce(obj, typeof(string));
-							text = text2;
-						}
-						guiText.text = text;
+						this.bonusTextGO = (GameObject)UnityEngine.Object.Instantiate(this.bonusText, Camera.main.WorldToViewportPoint(this.hit.collider.gameObject.transform.position), Quaternion.identity);
+						this.bonusTextGO.guiText.text = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", "+", UnityRuntimeServices.GetProperty(RuntimeServices.GetSlice(this.ggc, "bonusTypes", new object[] { 2 }), "points")), typeof(string));
 						UnityEngine.Object.Destroy(this.hit.collider.gameObject);
 					}
 				}
@@ -587,20 +549,9 @@ public class ControlsB : MonoBehaviour
 				IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(UnityRuntimeServices.GetProperty(this.ggc, "currentPaintingColliders"));
 				while (enumerator.MoveNext())
 				{
-					object current = enumerator.Current;
-					Transform transform;
-					if (!(current is Transform))
-					{
-						Transform transform2 = (Transform)RuntimeServices.Coerce(current, typeof(Transform));
-						transform = transform2;
-					}
-					else
-					{
-						transform = (current as Transform);
-					}
-					Transform transform3 = transform;
-					transform3.gameObject.layer = 17;
-					UnityRuntimeServices.Update(enumerator, transform3);
+					Transform colliderTransform = (Transform)RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
+					colliderTransform.gameObject.layer = 17;
+					UnityRuntimeServices.Update(enumerator, colliderTransform);
 				}
 			}
 		}
@@ -608,13 +559,10 @@ public class ControlsB : MonoBehaviour
 		this.pointing = false;
 		this.trailing = false;
 		this.temp = this.structureWobbly;
-		Vector3 position = this.temp.transform.position;
-		Quaternion identity = Quaternion.identity;
 		// A fresh wobbly arm replaces the old one to drop whatever physics state it had collected.
 		// currentWobblyArmPrefab must be set before this runs, because nothing in this class
 		// assigns it.
-		UnityEngine.Object o = UnityEngine.Object.Instantiate(ControlsB.currentWobblyArmPrefab, position, identity);
-		this.structureWobbly = (o as GameObject);
+		this.structureWobbly = (GameObject)UnityEngine.Object.Instantiate(ControlsB.currentWobblyArmPrefab, this.temp.transform.position, Quaternion.identity);
 		this.structureWobbly.transform.parent = this.temp.transform.parent;
 		UnityEngine.Object.Destroy(this.temp);
 		this.structureControllable.SetActive(false);
@@ -643,13 +591,9 @@ public class ControlsB : MonoBehaviour
 	/// </summary>
 	public virtual void ResetPlayer()
 	{
-		float y = ControlsB.currentResetPos.y;
-		Vector3 position;
-		Vector3 vector = (position = this.player.transform.position);
-		float num2;
-		vector.y = num2 = y;
-		Vector3 position2;
-		this.player.transform.position = (position2 = vector);
+		Vector3 position = this.player.transform.position;
+		position.y = ControlsB.currentResetPos.y;
+		this.player.transform.position = position;
 		// Only y is taken from currentResetPos. x is left alone here and is presumably realigned
 		// by ResetWorldPosition.
 		UnityRuntimeServices.Invoke(this.ggc, "ResetWorldPosition", new object[0], typeof(MonoBehaviour));
@@ -659,23 +603,15 @@ public class ControlsB : MonoBehaviour
 		this.upperTorso.rigidbody.velocity = Vector3.zero;
 		this.upperTorso.rigidbody.angularVelocity = Vector3.zero;
 		this.upperTorso.transform.rotation = Quaternion.identity;
-		int x = 0;
-		Vector3 localPosition;
-		Vector3 vector2 = (localPosition = this.upperTorso.transform.localPosition);
-		float num3;
-		vector2.x = num3 = x;
-		Vector3 localPosition2;
-		this.upperTorso.transform.localPosition = (localPosition2 = vector2);
+		Vector3 localPosition = this.upperTorso.transform.localPosition;
+		localPosition.x = 0f;
+		this.upperTorso.transform.localPosition = localPosition;
 		this.middleCube.rigidbody.velocity = Vector3.zero;
 		this.middleCube.rigidbody.angularVelocity = Vector3.zero;
 		this.middleCube.transform.rotation = Quaternion.identity;
-		int x2 = 0;
-		Vector3 localPosition3;
-		Vector3 vector3 = (localPosition3 = this.middleCube.transform.localPosition);
-		float num4;
-		vector3.x = num4 = x2;
-		Vector3 localPosition4;
-		this.middleCube.transform.localPosition = (localPosition4 = vector3);
+		localPosition = this.middleCube.transform.localPosition;
+		localPosition.x = 0f;
+		this.middleCube.transform.localPosition = localPosition;
 		this.rightArmUpper.rigidbody.velocity = Vector3.zero;
 		this.rightArmUpper.rigidbody.angularVelocity = Vector3.zero;
 		this.rightArmForearm.rigidbody.velocity = Vector3.zero;
@@ -708,10 +644,7 @@ public class ControlsB : MonoBehaviour
 			StartCoroutine_Auto(this.MoveClothAnchorToFixed(false, true));
 		}
 		this.temp = this.structureWobbly;
-		Vector3 position3 = this.temp.transform.position;
-		Quaternion identity = Quaternion.identity;
-		UnityEngine.Object o = UnityEngine.Object.Instantiate(ControlsB.currentWobblyArmPrefab, position3, identity);
-		this.structureWobbly = (o as GameObject);
+		this.structureWobbly = (GameObject)UnityEngine.Object.Instantiate(ControlsB.currentWobblyArmPrefab, this.temp.transform.position, Quaternion.identity);
 		this.structureWobbly.transform.parent = this.temp.transform.parent;
 		this.structureWobbly.transform.localRotation = Quaternion.identity;
 		UnityEngine.Object.Destroy(this.temp);
@@ -720,28 +653,17 @@ public class ControlsB : MonoBehaviour
 		IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(this.player.transform);
 		while (enumerator2.MoveNext())
 		{
-			object current = enumerator2.Current;
-			Transform transform;
-			if (!(current is Transform))
-			{
-				Transform transform2 = (Transform)RuntimeServices.Coerce(current, typeof(Transform));
-				transform = transform2;
-			}
-			else
-			{
-				transform = (current as Transform);
-			}
-			Transform transform3 = transform;
+			Transform child = (Transform)RuntimeServices.Coerce(enumerator2.Current, typeof(Transform));
 			// Kinematic children are skipped, so bodies that are driven by animation keep their
 			// pose.
-			if ((bool)transform3.rigidbody && !transform3.rigidbody.isKinematic)
+			if ((bool)child.rigidbody && !child.rigidbody.isKinematic)
 			{
-				transform3.rotation = Quaternion.identity;
-				UnityRuntimeServices.Update(enumerator2, transform3);
-				transform3.rigidbody.angularVelocity = Vector3.zero;
-				UnityRuntimeServices.Update(enumerator2, transform3);
-				transform3.rigidbody.velocity = Vector3.zero;
-				UnityRuntimeServices.Update(enumerator2, transform3);
+				child.rotation = Quaternion.identity;
+				UnityRuntimeServices.Update(enumerator2, child);
+				child.rigidbody.angularVelocity = Vector3.zero;
+				UnityRuntimeServices.Update(enumerator2, child);
+				child.rigidbody.velocity = Vector3.zero;
+				UnityRuntimeServices.Update(enumerator2, child);
 			}
 		}
 	}
@@ -795,30 +717,18 @@ public class ControlsB : MonoBehaviour
 
 	public virtual void ResetClothAnchors()
 	{
-		Vector3 localPosition;
-		Vector3 vector = (localPosition = this.clothAnchorBottomRight.localPosition);
-		float num;
-		vector.x = num = 0f;
-		Vector3 localPosition2;
-		this.clothAnchorBottomRight.localPosition = (localPosition2 = vector);
-		Vector3 localPosition3;
-		Vector3 vector2 = (localPosition3 = this.clothAnchorBottomRight.localPosition);
-		float num2;
-		vector2.y = num2 = 0f;
-		Vector3 localPosition4;
-		this.clothAnchorBottomRight.localPosition = (localPosition4 = vector2);
-		Vector3 localPosition5;
-		Vector3 vector3 = (localPosition5 = this.clothAnchorBottomLeft.localPosition);
-		float num3;
-		vector3.x = num3 = 0f;
-		Vector3 localPosition6;
-		this.clothAnchorBottomLeft.localPosition = (localPosition6 = vector3);
-		Vector3 localPosition7;
-		Vector3 vector4 = (localPosition7 = this.clothAnchorBottomLeft.localPosition);
-		float num4;
-		vector4.y = num4 = 0f;
-		Vector3 localPosition8;
-		this.clothAnchorBottomLeft.localPosition = (localPosition8 = vector4);
+		Vector3 localPosition = this.clothAnchorBottomRight.localPosition;
+		localPosition.x = 0f;
+		this.clothAnchorBottomRight.localPosition = localPosition;
+		localPosition = this.clothAnchorBottomRight.localPosition;
+		localPosition.y = 0f;
+		this.clothAnchorBottomRight.localPosition = localPosition;
+		localPosition = this.clothAnchorBottomLeft.localPosition;
+		localPosition.x = 0f;
+		this.clothAnchorBottomLeft.localPosition = localPosition;
+		localPosition = this.clothAnchorBottomLeft.localPosition;
+		localPosition.y = 0f;
+		this.clothAnchorBottomLeft.localPosition = localPosition;
 	}
 
 	/// <summary>
