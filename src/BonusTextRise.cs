@@ -27,7 +27,7 @@ public class BonusTextRise : MonoBehaviour
         timer = timer + Time.deltaTime;
         Vector3 vector = transform.position;
         vector.y = transform.position.y + speed * Time.deltaTime;
-        Vector3 vector2 = transform.position = vector;
+        transform.position = vector;
         // Destroy runs on the first frame timer exceeds lifetime, so the text stays visible for up
         // to one extra frame.
         if (!(timer <= lifetime))

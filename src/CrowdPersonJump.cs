@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class CrowdPersonJump : MonoBehaviour
 {
-    private Component ggc;
+    private GGC ggc;
     public GameObject globalFunctions;
     private float origPos;
     public float timer;
@@ -14,8 +14,8 @@ public class CrowdPersonJump : MonoBehaviour
 
     public virtual void Start()
     {
-        ggc = (((GameObject)globalFunctions).GetComponent(typeof(GGC)) as GGC);
-        origPos = ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition.y;
+        ggc = (globalFunctions.GetComponent(typeof(GGC)) as GGC);
+        origPos = transform.localPosition.y;
     }
 
     public virtual void Update()
@@ -24,14 +24,14 @@ public class CrowdPersonJump : MonoBehaviour
         {
             // The jump strength comes from GGC by x position. Both the jump speed and its height
             // scale with it.
-            amount = ((GGC)ggc).GetJumpAmount(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition.x);
-            ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition.x, origPos + ((GGC)ggc).crowdJumpCurve.Evaluate(timer / jumpTime) * maxJumpHeight * amount + amount * .1f * maxJumpHeight, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition.z);
+            amount = ggc.GetJumpAmount(transform.localPosition.x);
+            transform.localPosition = new Vector3(transform.localPosition.x, origPos + ggc.crowdJumpCurve.Evaluate(timer / jumpTime) * maxJumpHeight * amount + amount * .1f * maxJumpHeight, transform.localPosition.z);
             // The timer advances faster for a larger amount and wraps every jumpTime.
             timer = Mathf.Repeat(timer + Time.deltaTime * amount * speed, jumpTime);
         }
         else
         {
-            ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition.x, origPos, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition.z);
+            transform.localPosition = new Vector3(transform.localPosition.x, origPos, transform.localPosition.z);
         }
     }
 

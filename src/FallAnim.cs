@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class FallAnim : MonoBehaviour
 {
-    private Component anim;
+    private anim_characterAbridged anim;
     public GameObject quad;
     public GameObject replacementPrefab;
     /// <summary>
@@ -13,7 +13,7 @@ public class FallAnim : MonoBehaviour
     private float shoe2Ang = 167.7f;
     private Vector3 shoe1Pos = new Vector3(-0.462165f, -0.1826513f, -0.03673419f);
     private float shoe1Ang = 233.7f;
-    private Component ggc;
+    private GGC ggc;
     private Vector3 stickPosRight = new Vector3(0.1852711f, 0.2911944f, -0.036f);
     private float stickAngRight = 315f;
     private Vector3 stickPosLeft = new Vector3(0.249886f, -0.1314216f, -0.036f);
@@ -25,10 +25,10 @@ public class FallAnim : MonoBehaviour
     {
         ggc = (GameObject.Find("GlobalFunctions").GetComponent(typeof(GGC)) as GGC);
         anim = (quad.GetComponent(typeof(anim_characterAbridged)) as anim_characterAbridged);
-        ((anim_characterAbridged)anim).Initialize();
-        ((anim_characterAbridged)anim).SetPlayLastShot("fall", ((UnityEngine.Component)((MonoBehaviour)this).transform).gameObject, replacementPrefab);
-        ((GGC) ggc).SpawnShoe1(quad.transform.TransformPoint(shoe1Pos), shoe1Ang);
-        ((GGC) ggc).SpawnStick(quad.transform.TransformPoint(stickPosRight), quad.transform.TransformPoint(stickPosLeft));
+        anim.Initialize();
+        anim.SetPlayLastShot("fall", gameObject, replacementPrefab);
+        ggc.SpawnShoe1(quad.transform.TransformPoint(shoe1Pos), shoe1Ang);
+        ggc.SpawnStick(quad.transform.TransformPoint(stickPosRight), quad.transform.TransformPoint(stickPosLeft));
     }
 
     public virtual void Update()
@@ -36,9 +36,9 @@ public class FallAnim : MonoBehaviour
         if ((spawnedShoe != true))
         {
             // The second shoe drops at fall frame 7, and the flag limits it to one spawn.
-            if (((anim_characterAbridged) anim).currentFrame == 7)
+            if (anim.currentFrame == 7)
             {
-                ((GGC) ggc).SpawnShoe2(quad.transform.TransformPoint(shoe2Pos), shoe2Ang);
+                ggc.SpawnShoe2(quad.transform.TransformPoint(shoe2Pos), shoe2Ang);
                 spawnedShoe = true;
             }
         }

@@ -4,11 +4,11 @@ using System.Collections;
 [System.Serializable]
 public class General : MonoBehaviour
 {
-    private Component anim;
+    private anim_characterAbridged anim;
     public GameObject generalHead;
     public GameObject globalFunctions;
-    private Component ggc;
-    private Component subtitles;
+    private GGC ggc;
+    private Subtitles subtitles;
     public float moveBackSpeed = 3f;
     public AnimationCurve headMoveCurve;
     private float moveTimer = 0;
@@ -24,17 +24,17 @@ public class General : MonoBehaviour
 
     public virtual void Initialize()
     {
-        anim = (((GameObject)generalHead).GetComponent(typeof(anim_characterAbridged)) as anim_characterAbridged);
-        ((anim_characterAbridged)anim).Initialize();
-        ggc = (((GameObject)globalFunctions).GetComponent(typeof(GGC)) as GGC);
-        subtitles = (((GameObject)globalFunctions).GetComponent(typeof(Subtitles)) as Subtitles);
+        anim = (generalHead.GetComponent(typeof(anim_characterAbridged)) as anim_characterAbridged);
+        anim.Initialize();
+        ggc = (globalFunctions.GetComponent(typeof(GGC)) as GGC);
+        subtitles = (globalFunctions.GetComponent(typeof(Subtitles)) as Subtitles);
     }
 
     public virtual void Update()
     {
         if (!talking)
         {
-            ((MonoBehaviour)this).transform.rotation = Quaternion.Slerp(((MonoBehaviour)this).transform.rotation, Quaternion.identity, moveBackSpeed * Time.deltaTime);
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.identity, moveBackSpeed * Time.deltaTime);
             moveTimer = 0;
         }
         else
@@ -42,7 +42,7 @@ public class General : MonoBehaviour
             // Tilts the head on local z by the curve, sampled over one moveTime cycle. With 5
             // degrees and a curve value of 0.5 the tilt is 2.5 degrees.
             float rot = headMoveAngle * headMoveCurve.Evaluate(moveTimer / moveTime);
-            ((MonoBehaviour)this).transform.localEulerAngles = new Vector3(((MonoBehaviour)this).transform.localEulerAngles.x, ((MonoBehaviour)this).transform.localEulerAngles.y, rot);
+            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, rot);
             moveTimer += Time.deltaTime;
             // Wraps the cycle so the bob repeats while talking lasts.
             if (moveTimer > moveTime)
@@ -91,25 +91,25 @@ public class General : MonoBehaviour
             {
                 if (rnd <= 4)
                 {
-                    ((anim_characterAbridged)anim).SwitchSet(talkAnim);
-                    ((anim_characterAbridged)anim).GoToAndStop(rnd);
+                    anim.SwitchSet(talkAnim);
+                    anim.GoToAndStop(rnd);
                 }
                 else
                 {
-                    ((anim_characterAbridged)anim).GoToAndStop(1);
-                    ((anim_characterAbridged)anim).SwitchSet("idle");
+                    anim.GoToAndStop(1);
+                    anim.SwitchSet("idle");
                 }
             }
             else
             {
-                ((anim_characterAbridged)anim).SwitchSet(talkAnim);
-                ((anim_characterAbridged)anim).GoToAndStop(rnd);
+                anim.SwitchSet(talkAnim);
+                anim.GoToAndStop(rnd);
             }
             yield return new WaitForSeconds(frameTime);
             timer += frameTime;
         }
-        ((anim_characterAbridged)anim).GoToAndStop(1);
-        ((anim_characterAbridged)anim).SwitchSet("idle");
+        anim.GoToAndStop(1);
+        anim.SwitchSet("idle");
         // Clearing talking lets Update ease the head back to identity rotation.
         talking = false;
     }
@@ -120,10 +120,10 @@ public class General : MonoBehaviour
     /// </summary>
     public virtual void StopTalking()
     {
-        ((anim_characterAbridged)anim).GoToAndStop(1);
-        ((anim_characterAbridged)anim).SwitchSet("idle");
+        anim.GoToAndStop(1);
+        anim.SwitchSet("idle");
         talking = false;
-        ((MonoBehaviour)this).StopAllCoroutines();
+        StopAllCoroutines();
     }
 
     public virtual void BeShocked()
@@ -136,7 +136,7 @@ public class General : MonoBehaviour
 
     public virtual void Say(Phrase phrase)
     {
-        ((MonoBehaviour)this).StartCoroutine(TalkForSeconds(phrase.audioClip.length, false));
+        StartCoroutine(TalkForSeconds(phrase.audioClip.length, false));
     }
 
     public virtual void Main()

@@ -10,7 +10,7 @@ public class Hover : MonoBehaviour
 
     public virtual void Update()
     {
-        ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition.x, height * curve.Evaluate(2 * (timer / time)), ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.localPosition.z);
+        transform.localPosition = new Vector3(transform.localPosition.x, height * curve.Evaluate(2 * (timer / time)), transform.localPosition.z);
         timer = Mathf.Repeat(timer + Time.deltaTime, time);
     }
 

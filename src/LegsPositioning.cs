@@ -9,13 +9,13 @@ public class LegsPositioning : MonoBehaviour
 
     public virtual void Reset()
     {
-        ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.x, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.y, 0);
+        transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, 0);
     }
 
     public virtual void Update()
     {
-        ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.position = new Vector3(((UnityEngine.Component) playerTransform).transform.position.x, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.position.y, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.position.z);
-        rotActual = ((UnityEngine.Component) playerTransform).transform.eulerAngles.z;
+        transform.position = new Vector3(playerTransform.position.x, transform.position.y, transform.position.z);
+        rotActual = playerTransform.eulerAngles.z;
         // Euler z comes back as 0..360. Values above 200 are shifted down, so 350 becomes -10 and
         // the sign gives the tilt side.
         if (!(rotActual <= 200))
@@ -26,11 +26,11 @@ public class LegsPositioning : MonoBehaviour
         // a body at 30 degrees with tipAngle 20 puts the legs at 10.
         if (!(Mathf.Abs(rotActual) <= tipAngle))
         {
-            ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.x, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.y, ((UnityEngine.Component) playerTransform).transform.eulerAngles.z - tipAngle * Mathf.Sign(rotActual));
+            transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, playerTransform.eulerAngles.z - tipAngle * Mathf.Sign(rotActual));
         }
         else
         {
-            ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles = new Vector3(((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.x, ((UnityEngine.Component)((MonoBehaviour)this).transform).transform.eulerAngles.y, 0);
+            transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, 0);
         }
     }
 

@@ -14,7 +14,7 @@ public class MainMenu : MonoBehaviour
         for (int i = 0; i < layer.Length; i++)
         {
             // Layer i moves to maxX[i] times the curve. maxX must be at least as long as layer.
-            layer[i].localPosition = new Vector3(maxX[i] * curve.Evaluate(timer / time), ((UnityEngine.Component)layer[i]).transform.localPosition.y, ((UnityEngine.Component)layer[i]).transform.localPosition.z);
+            layer[i].localPosition = new Vector3(maxX[i] * curve.Evaluate(timer / time), layer[i].localPosition.y, layer[i].localPosition.z);
         }
         // Wraps the timer into [0, time) so the scroll loops. A time of zero breaks the division
         // above.

@@ -3,12 +3,12 @@ using UnityEngine;
 [System.Serializable]
 public class PaintingReacher : MonoBehaviour
 {
-    private Component ggc;
+    private GGC ggc;
     public GameObject globalFunctions;
 
     public virtual void Start()
     {
-        ggc = ((UnityEngine.Component)globalFunctions.GetComponent(typeof(GGC)));
+        ggc = (GGC)globalFunctions.GetComponent(typeof(GGC));
     }
 
 
@@ -18,16 +18,16 @@ public class PaintingReacher : MonoBehaviour
     /// </summary>
     public virtual void OnTriggerEnter(Collider other)
     {
-        ((GGC)this.ggc).SetAtPainting();
-        Object.Destroy((Object)((Component)other).gameObject);
-        Object.Destroy((Object)((Component)this).gameObject);
+        this.ggc.SetAtPainting();
+        Object.Destroy(other.gameObject);
+        Object.Destroy(gameObject);
     }
 
     public virtual void OnTriggerStay(Collider other)
     {
-        ((GGC)this.ggc).SetAtPainting();
-        Object.Destroy((Object)((Component)other).gameObject);
-        Object.Destroy((Object)((Component)this).gameObject);
+        this.ggc.SetAtPainting();
+        Object.Destroy(other.gameObject);
+        Object.Destroy(gameObject);
     }
 
     public virtual void Main()

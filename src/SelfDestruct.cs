@@ -14,7 +14,7 @@ public class SelfDestruct : MonoBehaviour
         // this component lives.
         if (!(timer <= time))
         {
-            Destroy((Object)toDestroy);
+            Destroy(toDestroy);
         }
     }
 

@@ -29,7 +29,7 @@ public class Subtitles : MonoBehaviour
 {
     public Component ggc;
     public GUIText subtitlesText;
-    private Component general;
+    private General general;
     public GameObject[] generalHeadBase;
     private AudioSource audioSource;
     public Speech[] meinFuehrer;
@@ -90,17 +90,17 @@ public class Subtitles : MonoBehaviour
     public virtual void SayMeinFuehrer()
     {
         Stop();
-        ((MonoBehaviour)this).StopAllCoroutines();
+        StopAllCoroutines();
         stopTalkingPlease = false;
-        ((MonoBehaviour)this).StartCoroutine(SaySpeech(meinFuehrer[UnityEngine.Random.Range((int)0, (int)meinFuehrer.Length)], true));
+        StartCoroutine(SaySpeech(meinFuehrer[UnityEngine.Random.Range(0, meinFuehrer.Length)], true));
     }
 
     public virtual void SayWasZum()
     {
         Stop();
-        ((MonoBehaviour)this).StopAllCoroutines();
+        StopAllCoroutines();
         stopTalkingPlease = false;
-        ((MonoBehaviour)this).StartCoroutine(SaySpeech(wasZum[UnityEngine.Random.Range((int)0, (int)wasZum.Length)], true));
+        StartCoroutine(SaySpeech(wasZum[UnityEngine.Random.Range(0, wasZum.Length)], true));
     }
 
     public virtual void SayIntro()
@@ -108,7 +108,7 @@ public class Subtitles : MonoBehaviour
         if (currentIndex < currentCharSpeech.introductions.Length)
         {
             stopTalkingPlease = false;
-            ((MonoBehaviour)this).StartCoroutine(SaySpeech(currentCharSpeech.introductions[currentIndex], false));
+            StartCoroutine(SaySpeech(currentCharSpeech.introductions[currentIndex], false));
             currentIndex++;
         }
         else
@@ -124,14 +124,14 @@ public class Subtitles : MonoBehaviour
 
     public virtual void SayRandomIntro()
     {
-        ((MonoBehaviour)this).StartCoroutine(SaySpeech(currentCharSpeech.introductions[UnityEngine.Random.Range((int)0, (int)currentCharSpeech.introductions.Length)], false));
+        StartCoroutine(SaySpeech(currentCharSpeech.introductions[UnityEngine.Random.Range(0, currentCharSpeech.introductions.Length)], false));
     }
 
     public virtual void SayIntroStage2()
     {
         if (currentIndex < currentCharSpeech.introductionsStage2.Length)
         {
-            ((MonoBehaviour)this).StartCoroutine(SaySpeech(currentCharSpeech.introductionsStage2[currentIndex], false));
+            StartCoroutine(SaySpeech(currentCharSpeech.introductionsStage2[currentIndex], false));
             currentIndex++;
         }
     }
@@ -140,7 +140,7 @@ public class Subtitles : MonoBehaviour
     {
         if (rnd)
         {
-            ((MonoBehaviour)this).StartCoroutine(SaySpeech(currentCharSpeech.successResponses[UnityEngine.Random.Range((int)0, (int)currentCharSpeech.successResponses.Length)], false));
+            StartCoroutine(SaySpeech(currentCharSpeech.successResponses[UnityEngine.Random.Range(0, currentCharSpeech.successResponses.Length)], false));
         }
         else
         {
@@ -149,7 +149,7 @@ public class Subtitles : MonoBehaviour
             if (currentIndex < currentCharSpeech.successResponses.Length)
             {
                 stopTalkingPlease = false;
-                ((MonoBehaviour)this).StartCoroutine(SaySpeech(currentCharSpeech.successResponses[currentIndex], false));
+                StartCoroutine(SaySpeech(currentCharSpeech.successResponses[currentIndex], false));
                 currentIndex++;
             }
         }
@@ -162,9 +162,9 @@ public class Subtitles : MonoBehaviour
         if (!sayingSpeech)
         {
             Stop();
-            ((MonoBehaviour)this).StopAllCoroutines();
+            StopAllCoroutines();
             stopTalkingPlease = false;
-            ((MonoBehaviour)this).StartCoroutine(SaySpeech(currentCharSpeech.failureResponses[UnityEngine.Random.Range((int)0, (int)currentCharSpeech.failureResponses.Length)], false));
+            StartCoroutine(SaySpeech(currentCharSpeech.failureResponses[UnityEngine.Random.Range(0, currentCharSpeech.failureResponses.Length)], false));
         }
     }
 
@@ -173,31 +173,31 @@ public class Subtitles : MonoBehaviour
         // Takes a local copy of the speech token. Stop flips the field, so any mismatch later
         // means this coroutine was superseded and must end.
         bool speechState = this.speechState;
-        ((General)general).StopTalking();
+        general.StopTalking();
         audioSource.Stop();
-        ((UnityEngine.Component) subtitlesText).gameObject.SetActive(false);
+        subtitlesText.gameObject.SetActive(false);
         // Shows the subtitle only after a 0.3 second pause, and only if nothing stopped the speech
         // during setup or during the pause.
         if (((!stopTalkingPlease) && (speechState == this.speechState)))
         {
-            yield return (object)new WaitForSeconds((float)0.3f);
+            yield return new WaitForSeconds(0.3f);
         }
         if (((!stopTalkingPlease) && (speechState == this.speechState)))
         {
             sayingSpeech = true;
-            ((UnityEngine.Component) subtitlesText).gameObject.SetActive(true);
+            subtitlesText.gameObject.SetActive(true);
         }
         int i = 0;
         while (i < speech.phrases.Length && ((!stopTalkingPlease) && (speechState == this.speechState)))
         {
-            ((General)general).StartCoroutine(((General)general).TalkForSeconds(speech.phrases[i].audioClip.length, isMeinFuehrer));
+            general.StartCoroutine(general.TalkForSeconds(speech.phrases[i].audioClip.length, isMeinFuehrer));
             audioSource.Stop();
             audioSource.PlayOneShot(speech.phrases[i].audioClip);
             subtitlesText.text = speech.phrases[i].text;
             if (!stopTalkingPlease)
             {
                 // Waits the clip length before the next phrase. Phrases need a non-null audioClip.
-                yield return (object)new WaitForSeconds((float)speech.phrases[i].audioClip.length);
+                yield return new WaitForSeconds(speech.phrases[i].audioClip.length);
             }
             i += 1;
         }
@@ -205,11 +205,11 @@ public class Subtitles : MonoBehaviour
         {
             // Keeps the last line visible for afterSpeechTextTime before hiding it, unless a stop
             // during that pause handed the box to another speech.
-            yield return (object)new WaitForSeconds((float)afterSpeechTextTime);
+            yield return new WaitForSeconds(afterSpeechTextTime);
         }
         if ((!stopTalkingPlease) && (speechState == this.speechState))
         {
-            ((UnityEngine.Component) subtitlesText).gameObject.SetActive(false);
+            subtitlesText.gameObject.SetActive(false);
             sayingSpeech = false;
         }
         stopTalkingPlease = false;
@@ -221,12 +221,12 @@ public class Subtitles : MonoBehaviour
     /// </summary>
     public virtual void Stop()
     {
-        ((General)general).StopTalking();
+        general.StopTalking();
         audioSource.Stop();
         stopTalkingPlease = true;
         speechState = !speechState;
         sayingSpeech = false;
-        ((UnityEngine.Component) subtitlesText).gameObject.SetActive(false);
+        subtitlesText.gameObject.SetActive(false);
     }
 
     public virtual void Initialize()
@@ -241,8 +241,8 @@ public class Subtitles : MonoBehaviour
     public virtual void SetGeneral(int worldIndex)
     {
         currentIndex = 0;
-        general = (((GameObject)generalHeadBase[worldIndex]).GetComponent(typeof(General)) as General);
-        audioSource = (((GameObject)generalHeadBase[worldIndex]).GetComponent(typeof(AudioSource)) as AudioSource);
+        general = (generalHeadBase[worldIndex].GetComponent(typeof(General)) as General);
+        audioSource = (generalHeadBase[worldIndex].GetComponent(typeof(AudioSource)) as AudioSource);
         switch (worldIndex)
         {
             case 0:

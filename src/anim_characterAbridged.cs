@@ -117,7 +117,7 @@ public class anim_characterAbridged : MonoBehaviour
         int cell = currentFrame - 1;
         float width = 1f / anim.framesPerRow, height = 1f / rows;
         float x = (cell % anim.framesPerRow) * width;
-        Material material = ((UnityEngine.Component)this).renderer.material;
+        Material material = renderer.material;
         material.mainTexture = anim.textureMaterial.mainTexture;
         material.mainTextureScale = new Vector2(anim.mirrored ? -width : width, height);
         material.mainTextureOffset = new Vector2(anim.mirrored ? x + width : x, 1f - (cell / anim.framesPerRow + 1) * height);
