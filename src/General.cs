@@ -64,8 +64,8 @@ public class General : MonoBehaviour
         // Both start outside the random range, so the first step draws, and its draw always
         // passes the repeat check.
         int rndPrev = 20;
-        int maxrtr = 500;
-        int rtr = 0;
+        int maxTries = 500;
+        int tries = 0;
         string talkAnim = "talk";
         // Random.Range with int arguments excludes the upper bound, so this draws 1..5. Draw 5
         // shows idle, and with rndMax 5 only frames 1..4 are drawn.
@@ -78,13 +78,13 @@ public class General : MonoBehaviour
         timer = 0;
         while (timer < seconds)
         {
-            rtr = 0;
-            // Redraws until the frame differs from the previous one, capped at maxrtr tries so a
+            tries = 0;
+            // Redraws until the frame differs from the previous one, capped at maxTries draws so a
             // range of one value cannot loop forever.
-            while (rnd == rndPrev && rtr < maxrtr)
+            while (rnd == rndPrev && tries < maxTries)
             {
                 rnd = UnityEngine.Random.Range(1, rndMax);
-                rtr++;
+                tries++;
             }
             rndPrev = rnd;
             if (!isMeinFuehrer)

@@ -431,12 +431,12 @@ using System.Collections;
         {
             // Over 0.3 seconds the crowd score text moves in y toward totalScoreText's height,
             // then it is destroyed and its amount added to the total.
-            float shit = totalScoreText.transform.localPosition.y +
+            float textY = totalScoreText.transform.localPosition.y +
                                (textOrigin.y - totalScoreText.transform.localPosition.y)
                                * (1 - (timer / 0.3f));
-            Vector3 b = crowdPleasureScore.transform.localPosition;
-            b.y = shit;
-            crowdPleasureScore.transform.localPosition = b;
+            Vector3 position = crowdPleasureScore.transform.localPosition;
+            position.y = textY;
+            crowdPleasureScore.transform.localPosition = position;
             yield return new WaitForEndOfFrame();
         }
 
@@ -515,15 +515,15 @@ using System.Collections;
 
     public void ResetWorldPosition()
     {
-        float a = resetPosWorldDefault;
-        if(currentWorldIndex == 0 && playerAtPainting) a = resetPosWorldAtPainting;
+        float targetX = resetPosWorldDefault;
+        if(currentWorldIndex == 0 && playerAtPainting) targetX = resetPosWorldAtPainting;
 
         // The world is shifted by the player's distance from the default reset x, so the player
         // stays at the same place relative to the new world. At a painting, the target is
         // resetPosWorldAtPainting instead of the default.
         float offsetHere = player.transform.position.x - resetPosWorldDefault;
 
-        last3Worlds.transform.position = new Vector3(offsetHere + a, last3Worlds.transform.position.y, last3Worlds.transform.position.z);
+        last3Worlds.transform.position = new Vector3(offsetHere + targetX, last3Worlds.transform.position.y, last3Worlds.transform.position.z);
     }
 
     public IEnumerator SetWorld(int worldIndex)
@@ -541,8 +541,8 @@ using System.Collections;
             // The reset position is first set to the podium, then its x is replaced with the
             // player's current x, keeping the podium's y and z.
             SetDynamic(controls, "currentResetPos", resetPosAtPodium);
-            float a = player.transform.position.x;
-            SetDynamic(controls, "currentResetPos", new Vector3(a, resetPosAtPodium.y, resetPosAtPodium.z));
+            float playerX = player.transform.position.x;
+            SetDynamic(controls, "currentResetPos", new Vector3(playerX, resetPosAtPodium.y, resetPosAtPodium.z));
 
             currentWorldIndex = worldIndex;
 
@@ -993,15 +993,15 @@ using System.Collections;
     {
         // Volume is 0..1 and maps onto the knob's local x range 0..volumeSliderMaxX. With the
         // default max of 2, volume 0.5 puts the knob at x 1.
-        float a = currentSettings.volume * volumeSliderMaxX;
-        Vector3 b = volumeSliderKnob.transform.localPosition;
-        b.x = a;
-        volumeSliderKnob.transform.localPosition = b;
+        float knobX = currentSettings.volume * volumeSliderMaxX;
+        Vector3 knobPosition = volumeSliderKnob.transform.localPosition;
+        knobPosition.x = knobX;
+        volumeSliderKnob.transform.localPosition = knobPosition;
     }
 
     // LANGUAGE
     [System.NonSerialized] public static bool blockControls = false;
-    public void SelectLanguage(int shit)
+    public void SelectLanguage(int language)
     {
         int i;
         for(i = 0; i < btnFlagsSelected.Length; i++)
@@ -1365,15 +1365,15 @@ using System.Collections;
         		// stored volume always stays within 0..1.
         		float mousePosX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
 
-        		Vector3 shit = volumeSliderKnob.transform.position;
-        		shit.x = mousePosX;
-        		volumeSliderKnob.transform.position = shit;
+        		Vector3 knobPosition = volumeSliderKnob.transform.position;
+        		knobPosition.x = mousePosX;
+        		volumeSliderKnob.transform.position = knobPosition;
 
-        		float mw = Mathf.Clamp(volumeSliderKnob.transform.localPosition.x, 0, volumeSliderMaxX);
+        		float knobX = Mathf.Clamp(volumeSliderKnob.transform.localPosition.x, 0, volumeSliderMaxX);
 
-        		Vector3 me = volumeSliderKnob.transform.localPosition;
-        		me.x = mw;
-        		volumeSliderKnob.transform.localPosition = me;
+        		Vector3 knobLocalPosition = volumeSliderKnob.transform.localPosition;
+        		knobLocalPosition.x = knobX;
+        		volumeSliderKnob.transform.localPosition = knobLocalPosition;
 
         		currentSettings.volume = volumeSliderKnob.transform.localPosition.x / volumeSliderMaxX;
         		AudioListener.volume = currentSettings.volume;
